@@ -18,7 +18,7 @@ namespace SecretSplittingExample {
                     Console.Error.WriteLine("usage: split <secret> <count> | join <shard> <shard> ...");
                     return 2;
                 }
-            } catch (ArgumentException e) {
+            } catch (Exception e) when (e is ArgumentException or FormatException or OverflowException) {
                 Console.Error.WriteLine(e.Message);
                 return 1;
             }
